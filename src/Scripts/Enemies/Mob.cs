@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Mob : MonoBehaviour
+{
+    public string mobId;
+}
