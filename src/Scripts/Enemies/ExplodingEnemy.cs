@@ -79,11 +79,11 @@ public class ExplodingEnemy : Mob
             StartTimer();
             if (timer <= 0.5f)
             {
-                particleSystem.Play();
                 if (!particleSystem.isPlaying)
                 {
                     audio.playExplosion();
                 }
+                particleSystem.Play();
             }
             if (timer <= 0f)
             {

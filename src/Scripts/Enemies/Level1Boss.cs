@@ -77,7 +77,13 @@ public class Level1Boss : Mob
 
     private void FixedUpdate()
     {
-        if (playerDistFromSpawnPoint >= fleeRadius){
+        if (playerDistFromSpawnPoint >= fleeRadius*2) {
+            animator.SetFloat("InputY", -1);
+            transform.position = Vector3.MoveTowards(transform.position, spawnPoint, Time.deltaTime * speed);
+            transform.LookAt(spawnPoint);
+            health.resetHealth();
+        }
+        else if (playerDistFromSpawnPoint >= fleeRadius){
             transform.position = Vector3.MoveTowards(transform.position, spawnPoint, Time.deltaTime * speed);
             animator.SetFloat("InputY", -1);
             transform.LookAt(spawnPoint);
@@ -89,12 +95,6 @@ public class Level1Boss : Mob
             transform.position = Vector3.MoveTowards(transform.position, adjustedPlayerVector, Time.deltaTime * speed);
             animator.SetFloat("InputY", 1);
             transform.LookAt(playerTransform);
-        }
-        else if (playerDistFromSpawnPoint >= fleeRadius*2) {
-            animator.SetFloat("InputY", -1);
-            transform.position = Vector3.MoveTowards(transform.position, spawnPoint, Time.deltaTime * speed);
-            transform.LookAt(spawnPoint);
-            health.resetHealth();
         }
 
         if (distanceFromPlayer < attackDistance)

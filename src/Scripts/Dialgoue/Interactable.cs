@@ -1,0 +1,4 @@
+public interface Interactable
+{
+    void Interact(PlayerController player);
+}
