@@ -128,6 +128,7 @@ public class JobTests
         Assert.Equal("Billy and his brother have gone wild. Will you stop them?", Get<TMP_Text>("DialogueText").text);
         Assert.Equal("Who is Billy?", ChoiceLabel(2));
         Do("click 2", "wait 1");
+        Assert.Null(Get<QuestController>("Player").currentQuest);
         Assert.Equal("Billy is the bandit down the road.", Get<TMP_Text>("DialogueText").text);
         Assert.Equal("Accept", ChoiceLabel(1));
         Do("click 1");
