@@ -120,20 +120,18 @@ namespace UnityEngine
         // Set by the host: the state that a trigger leads to, as the controller asset would.
         public Dictionary<string, string> triggerStates = new Dictionary<string, string>();
         [NonSerialized] Dictionary<string, float> parameters = new Dictionary<string, float>();
-        [NonSerialized] HashSet<string> triggers = new HashSet<string>();
         [NonSerialized] string state;
         [NonSerialized] float stateStart;
 
         public void SetBool(string name, bool value) => parameters[name] = value ? 1f : 0f;
         public bool GetBool(string name) => parameters.TryGetValue(name, out float value) && value != 0f;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public void ResetTrigger(string name) => triggers.Remove(name);
+        public void ResetTrigger(string name) { } // a trigger is used up at once or not at all: nothing waits
 
-        // A trigger set in the frame that a state ends waits: the animator is in no state for that frame.
+        // A trigger plays its state from no state only; the frame in which a state ends counts as in it.
         public void SetTrigger(string name)
         {
             if (Ended(0.001f) && triggerStates.TryGetValue(name, out string next)) Play(next);
-            else triggers.Add(name);
         }
 
         public void Play(string stateName)
