@@ -77,12 +77,15 @@ public static class Host
         for (int frames = (int)Math.Round(seconds / Time.fixedDeltaTime); frames > 0; frames--) Engine.Step();
     }
 
-    static void Click(int choice)
+    static void Click(int choice) => ChoicesShown()[choice - 1].onClick.Invoke();
+
+    // The dialogue window's choice buttons, in order.
+    public static List<Button> ChoicesShown()
     {
         var shown = new List<Button>();
         foreach (Transform child in GameObject.Find("DialogueBox").transform)
             if (child.gameObject.activeSelf && child.GetComponent<Button>() is Button button) shown.Add(button);
-        shown[choice - 1].onClick.Invoke();
+        return shown;
     }
 
     // What Unity's physics would report when the two come into or out of contact.

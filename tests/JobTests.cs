@@ -137,13 +137,7 @@ public class JobTests
         Assert.Equal("Stop Billy", Get<QuestController>("Player").currentQuest.title);
     }
 
-    static string ChoiceLabel(int n)
-    {
-        int shown = 0;
-        foreach (Transform child in Find("DialogueBox").transform)
-            if (child.gameObject.activeSelf && child.GetComponent<Button>() && ++shown == n) return child.GetComponentInChildren<TMP_Text>().text;
-        return null;
-    }
+    static string ChoiceLabel(int n) => Host.ChoicesShown()[n - 1].GetComponentInChildren<TMP_Text>().text;
 
     [Fact]
     public void J9_Quests()
