@@ -149,14 +149,16 @@ public static class Scenes
         speaker.AddComponent<DialogueController>();
         var activator = speaker.AddComponent<DialgoueActivator>();
 
-        Dialogue who = Talk(new[] { "Billy is the bandit down the road." }, "Accept");
+        Dialogue where = Talk(new[] { "In the woods past the river." }, "Accept");
+        Dialogue who = Talk(new[] { "Billy is the bandit down the road." }, "Accept", "Where is he?");
+        who.choices[1].nextDialogue = where;
         Dialogue intro = Talk(new[] { "Hello, traveller.", "Billy and his brother have gone wild. Will you stop them?" }, "Accept", "Who is Billy?");
         intro.choices[1].nextDialogue = who;
         Dialogue hunting = Talk(new[] { "Billy is still out there." });
         Dialogue reporting = Talk(new[] { "You did it! Take this blue sword, and some time." }, "Thank you");
         Set(activator, "dialogue", intro);
 
-        foreach (Dialogue offer in new[] { intro, who })
+        foreach (Dialogue offer in new[] { intro, who, where })
             Wire(speaker, offer, 0, () => oldMan.OnAcceptQuest(0), oldMan.GiveStarterWeapon, spawner.Spawn);
         Wire(speaker, reporting, 0, oldMan.OnCompleteQuest, oldMan.EnableBlueSword);
 

@@ -68,7 +68,7 @@ public class JobTests
         Do("wait 0.2");
         Assert.NotSame(dying, Player);
         Assert.Equal(100f, Player.currentHealth);
-        Assert.InRange(TimeLeft, timeLeft - 1.2f, timeLeft);
+        Assert.InRange(TimeLeft, timeLeft - 0.1f, timeLeft);
     }
 
     [Fact]
@@ -111,6 +111,13 @@ public class JobTests
         Assert.Null(sword.transform.parent);
         Assert.False(sword.wc.enabled);
         Assert.True(sword.rb.velocity.z > 0f && sword.rb.velocity.y > 0f);
+        var spare = Object.Instantiate(sword.gameObject).GetComponent<PickupController>();
+        Do("press E");
+        Assert.True(sword.equipped);
+        Assert.False(spare.equipped);
+        Player.TakeDamage(100);
+        Do("wait 1.1", "hold Vertical 1 -1", "press E");
+        Assert.True(Get<PickupController>("LooseSword").equipped);
     }
 
     [Fact]
@@ -131,6 +138,8 @@ public class JobTests
         Assert.Null(Get<QuestController>("Player").currentQuest);
         Assert.Equal("Billy is the bandit down the road.", Get<TMP_Text>("DialogueText").text);
         Assert.Equal("Accept", ChoiceLabel(1));
+        Do("click 2", "wait 1");
+        Assert.Equal("In the woods past the river.", Get<TMP_Text>("DialogueText").text);
         Do("click 1");
         Assert.Null(Find("DialogueBox"));
         Assert.False(Player.isInDialogue);
@@ -175,6 +184,13 @@ public class JobTests
         Equip();
         Hit("Enemy", 1);
         Assert.Equal(75f, Get<HealthBar>("Enemy").currentHealth);
+        System.IO.TextWriter output = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        Hit("Enemy", 3); // no quest taken yet
+        System.Console.SetOut(output);
+        Assert.Null(Find("Enemy"));
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]

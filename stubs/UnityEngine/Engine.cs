@@ -80,6 +80,8 @@ namespace UnityEngine
         {
             if (o.destroyed) return;
             o.destroyed = true;
+            foreach (MonoBehaviour script in o.components.OfType<MonoBehaviour>())
+                if (script.awoken) Call(script, "OnDestroy");
             foreach (Component component in o.components) component.destroyed = true;
             foreach (Transform child in o.transform) Kill(child.gameObject);
             o.transform.parent?.children.Remove(o.transform);

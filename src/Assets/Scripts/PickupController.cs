@@ -35,7 +35,7 @@ public class PickupController : MonoBehaviour
     void Update()
     {
         Vector3 distanceToPlayer = player.position - transform.position;
-        if (!equipped && distanceToPlayer.magnitude < pickUpRange && Input.GetKeyDown(KeyCode.E))
+        if (!equipped && distanceToPlayer.magnitude < pickUpRange && Input.GetKeyDown(KeyCode.E) && !slotFull)
         PickUp();
 
         if (equipped && Input.GetButton("Drop"))
@@ -75,5 +75,11 @@ public class PickupController : MonoBehaviour
         rb.AddTorque(new Vector3(random, random, random));
 
         wc.enabled = false;
+    }
+
+    private void OnDestroy()
+    {
+        if (equipped)
+            slotFull = false;
     }
 }

@@ -78,7 +78,7 @@ public class PlayerController : MonoBehaviour
     private void CheckForTimeAndDeath()
     {
 
-        if(currentHealth <= 0)
+        if(currentHealth <= 0 && !IsInvoking("Respawn"))
         {
             TimeUtil.timeOfDeath = TimeUtil.Current();
             
@@ -105,7 +105,7 @@ public class PlayerController : MonoBehaviour
 
     public void OnKillMob(GameObject mob)
     {
-        if (!quest)
+        if (!quest || !quest.currentQuest)
         {
             return;
         }

@@ -75,7 +75,6 @@ public class ChoiceHandler : MonoBehaviour
                     {
                         dialogueUI.AddChoicesEvents(controller.Events, currentSpeaker);
                         Debug.Log("found");
-                        currentSpeaker = null;
                         break;
                     }
                 }
@@ -84,6 +83,7 @@ public class ChoiceHandler : MonoBehaviour
         }
         else
         {
+            currentSpeaker = null;
             dialogueUI.CloseDialogue();
         }
     }
