@@ -178,7 +178,6 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
 
         public bool TryGetComponent<T>(out T component)
         {

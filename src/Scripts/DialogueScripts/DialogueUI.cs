@@ -30,7 +30,7 @@ public class DialogueUI : MonoBehaviour
             this.PlayerController = player.GetComponent<PlayerController>();
         }
 
-        textLabel = GetComponentInChildren(typeof(TMP_Text)) as TMP_Text;
+        textLabel = GetComponentInChildren<TMP_Text>();
         writer = GetComponent<TypeWriter>();
         choiceHandler = GetComponent<ChoiceHandler>();
 
