@@ -42,7 +42,7 @@ public class DialogueUI : MonoBehaviour
     {
         writer.Run(content, textLabel);
     }
-    public void ShowDialogue(Dialogue diagloue)
+    public void ShowDialogue(Dialogue dialogue)
     {
         IsOpen = true;
         this.PlayerController.isInDialogue = true;
@@ -50,7 +50,7 @@ public class DialogueUI : MonoBehaviour
         gameObject.SetActive(true);
         Cursor.lockState = CursorLockMode.None;
 
-        StartCoroutine(StepThroughDialogue(diagloue));
+        StartCoroutine(StepThroughDialogue(dialogue));
     }
 
     public void AddChoicesEvents(ChoiceEvent[] choiceEvents, GameObject speaker)
@@ -58,18 +58,18 @@ public class DialogueUI : MonoBehaviour
         choiceHandler.AddChoiceEvents(choiceEvents, speaker);
     }
 
-    IEnumerator StepThroughDialogue(Dialogue diagloue)
+    IEnumerator StepThroughDialogue(Dialogue dialogue)
     {
-        for (int i = 0; i < diagloue.content.Length; i++)
+        for (int i = 0; i < dialogue.content.Length; i++)
         {
-            string line = diagloue.content[i];
+            string line = dialogue.content[i];
             yield return writer.Run(line, textLabel);
-            if (i == diagloue.content.Length - 1 && diagloue.HasChoices()) break;
+            if (i == dialogue.content.Length - 1 && dialogue.HasChoices()) break;
             yield return new WaitUntil(() => Input.GetKeyDown(KeyCode.Space));
         }
-        if (diagloue.HasChoices())
+        if (dialogue.HasChoices())
         {
-            choiceHandler.ShowChoices(diagloue.choices);
+            choiceHandler.ShowChoices(dialogue.choices);
         }
         else
         {
