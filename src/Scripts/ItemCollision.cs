@@ -19,10 +19,10 @@ public class ItemCollision : MonoBehaviour
     {
         if (collision.gameObject.tag == "Player") {
             audio.playPickup();
-            if (this.gameObject.gameObject.tag == "heart"){
+            if (this.gameObject.tag == "heart"){
                 player.IncreaseHealth(heartValue);
             }
-            if (this.gameObject.gameObject.tag == "time")
+            if (this.gameObject.tag == "time")
             {
                 player.increaseTime(timeValueInSeconds);
             }
