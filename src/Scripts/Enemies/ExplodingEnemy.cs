@@ -69,8 +69,6 @@ public class ExplodingEnemy : Mob
             transform.position = Vector3.MoveTowards(transform.position, adjustedPlayerVector, Time.deltaTime * speed);
         }
 
-        Vector3 newVector3 = new Vector3(playerTransform.eulerAngles.x - 180, playerTransform.eulerAngles.y, playerTransform.eulerAngles.z);
-
         transform.LookAt(playerTransform);
         if (distanceFromPlayer <= explosionDistance)
         {
