@@ -6,7 +6,7 @@ public class HealthBar : MonoBehaviour
     [SerializeField]
     public const float maxHealth = 100f;
     public RectTransform healthBar;
-    public float currentHealth = 100f;
+    public float currentHealth = maxHealth;
     public EnemyDrop itemDrop;
     private PlayerController playerController;
 
