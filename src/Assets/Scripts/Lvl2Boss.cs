@@ -35,7 +35,7 @@ public class Lvl2Boss : Mob
     private Vector3 spawnPoint;
     GameObject player;
     public GameObject shootCube;
-    private PlayerController playerOBJ;
+    private PlayerController playerController;
     private HealthBar health;
     public WeaponController weapon;
     private float playerDistFromSpawnPoint;
@@ -67,7 +67,7 @@ public class Lvl2Boss : Mob
         player = GameObject.Find("Player");
         shootCube = GameObject.Find("ShootMe");
         mobHolder = GameObject.Find("MobHolder(Boss)");
-        playerOBJ = player.GetComponent<PlayerController>();
+        playerController = player.GetComponent<PlayerController>();
         playerDistFromSpawnPoint = Vector3.Distance(spawnPoint, player.transform.position);
         audio = GameObject.Find("Audio").GetComponent<AudioPlayer>();
     }
@@ -127,7 +127,7 @@ public class Lvl2Boss : Mob
                 explosionEffect.Stop();
                 ResetTimer();
                 expTimer = 0f;
-                playerOBJ.TakeDamage(explosionDamage);
+                playerController.TakeDamage(explosionDamage);
             }
         }
         else
@@ -216,7 +216,7 @@ public class Lvl2Boss : Mob
             if (hitInfo.transform.gameObject.CompareTag("Player"))
             {
                 Debug.Log("Hit player");
-                playerOBJ.TakeDamage(laserDamage);
+                playerController.TakeDamage(laserDamage);
             }
         }
         else
